@@ -1,0 +1,52 @@
+using Application.Common.Services.FileDocumentManager;
+using FluentValidation;
+using MediatR;
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Application.Features.FileImageManager.Queries;
+
+/// <summary>
+/// Data carries the image service's bytes for the name and may be null.
+/// </summary>
+public class GetImageResult
+{
+    public byte[]? Data { get; init; }
+}
+public class GetImageRequest : IRequest<GetImageResult>
+{
+    public string? ImageName { get; init; }
+}
+public class GetImageValidator : AbstractValidator<GetImageRequest>
+{
+    public GetImageValidator()
+    {
+        // NotEmpty rejects null, empty and whitespace-only names.
+        RuleFor(x => x.ImageName).NotEmpty();
+    }
+}
+public class GetImageHandler : IRequestHandler<GetImageRequest, GetImageResult>
+{
+    private readonly Common.Services.FileImageManager.IFileImageService _imageService;
+
+    public GetImageHandler(Common.Services.FileImageManager.IFileImageService imageService)
+    {
+        _imageService = imageService;
+    }
+
+    public async Task<GetImageResult> Handle(
+        GetImageRequest request,
+        CancellationToken cancellationToken)
+    {
+        var data =
+            await _imageService.GetFileAsync(
+                request.ImageName ?? "",
+                cancellationToken);
+
+        return new GetImageResult
+        {
+            Data = data
+        };
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+using System.Linq;
+using Application.Interfaces.Contexts;
+using Domain.Entities;
+using Microsoft.EntityFrameworkCore;
+
+namespace Infrastructure.DataAccessManager.EFCore.Contexts
+{
+
+    public class QueryContext : DataContext, Application.Interfaces.Contexts.IQueryContext
+    {
+        public QueryContext(DbContextOptions<DataContext> options) : base(options)
+        {
+        }
+        /// <summary>
+        /// This hides DbContext.Set&lt;T&gt;() and exposes only IQueryable, so callers of the
+        /// interface get no Add or Remove. Entities with a key are still tracked.
+        /// </summary>
+        public IQueryable<T> Set<T>() where T : class
+        {
+            return base.Set<T>();
+        }
+        /// <summary>
+        /// Placeholders such as {0} become DbParameters. Text joined into s is sent to the server
+        /// as it stands.
+        /// </summary>
+        public IQueryable<T> FromSql<T>(string s, params object[] parameters) where T : class
+        {
+            return base.Set<T>().FromSqlRaw(s, parameters);
+
+        }
+        /// <summary>
+        /// Returns the number of rows the server reports as affected.
+        /// </summary>
+        public int ExecuteSql(string s, params object[] parameters)
+        {
+            return this.Database.ExecuteSqlRaw(s, parameters);
+        }
+
+        /// <summary>
+        /// Each interpolation hole is sent as a parameter, not as text.
+        /// </summary>
+        public IQueryable<T> FromSqlInterpolated<T>(FormattableString sql) where T : class =>
+              base.Set<T>().FromSqlInterpolated(sql);
+
+    }
+}
