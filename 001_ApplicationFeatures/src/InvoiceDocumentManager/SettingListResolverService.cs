@@ -1,3 +1,4 @@
+using Application.Common.Services.DefHelperManager;
 using Application.Common.Services.InvoiceDocumentManager;
 using Domain.Entities.Views;
 using Infrastructure.DataAccessManager.EFCore.Contexts;
@@ -48,6 +49,23 @@ public class SettingListResolverService : ISettingListResolverService
         return defaultSetting != null ? defaultSetting.PropertyValue : "";
     }
 
+
+    /// <summary>
+    /// The lowest list id enabled for this user and program under the setting key named after T
+    /// and the program (for example "KPriceTypesWeb"); the user's rows win over the shared rows.
+    /// Returns null when neither exists.
+    /// </summary>
+    public async Task<int?> GetEnabledListIdAsync<T>(int userId, SourceApplication source)
+    {
+        var key = typeof(T).Name + source;
+        var listId = await _context.Set<SettingListView>()
+            .Where(s => s.KSetProperties == key && (s.UserID == userId || s.UserID == null))
+            .OrderBy(s => s.UserID == null)
+            .ThenBy(s => s.ListId)
+            .Select(s => (long?)s.ListId)
+            .FirstOrDefaultAsync();
+        return (int?)listId;
+    }
 
     /// <summary>
     /// Projecting to a non-nullable int means a goods item with no default unit row yields 0, not

@@ -1,4 +1,3 @@
-using Application.Common.Extensions;
 using Application.Common.Models;
 using Application.Common.Services.OrdersListPageManager;
 using Domain.Entities;

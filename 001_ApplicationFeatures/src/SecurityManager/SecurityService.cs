@@ -161,7 +161,7 @@ public class SecurityService : ISecurityService
             FirstName = data.FullName ?? "",
             LastName  = ""
         };
-        var newToken    = _tokenService.GenerateToken(user);
+        var newToken    = _tokenService.GenerateToken(user, new List<Claim>());
         var newRefresh  = _tokenService.GenerateRefreshToken();
         _tokenService.SaveRefreshToken(newRefresh, userId);
         _tokenService.RemoveRefreshToken(refreshToken);

@@ -39,6 +39,7 @@ namespace Infrastructure.DataAccessManager.EFCore.Contexts
         public DbSet<KalaView> KalaViews { get; set; }
         public DbSet<KalaPriceShowView> KalaPriceShowViews { get; set; }
         public DbSet<KalaUnitView> KalaUnitViews { get; set; }
+        public DbSet<KalaUnitConversionView> KalaUnitConversionViews { get; set; }
         public DbSet<SettingListView> SettingListViews { get; set; }
         public DbSet<SettingView> SettingsViews { get; set; }
         public DbSet<WaybillHeaderRow> WaybillHeaderRows { get; set; }
@@ -77,6 +78,7 @@ namespace Infrastructure.DataAccessManager.EFCore.Contexts
             modelBuilder.Entity<KalaView>(e => { e.HasNoKey(); e.ToView("KalaView", "dbo"); });
             modelBuilder.Entity<KalaPriceShowView>(e => { e.HasNoKey(); e.ToView("KalaPriceShowView", "dbo"); });
             modelBuilder.Entity<KalaUnitView>(e => { e.HasNoKey(); e.ToView("KalaUnitView", "dbo"); });
+            modelBuilder.Entity<KalaUnitConversionView>(e => { e.HasNoKey(); e.ToView("KalaUnitConversionView", "dbo"); });
             modelBuilder.Entity<SettingListView>(e => { e.HasNoKey(); e.ToView("SettingListView", "dbo"); });
             modelBuilder.Entity<SettingView>(e => { e.HasNoKey(); e.ToView("SettingsView", "dbo"); });
             // ToView(null) maps this type to no table or view, so it can only be loaded by a raw

@@ -1,13 +1,12 @@
 using System;
 using System.Linq;
-using Application.Interfaces.Contexts;
 using Domain.Entities;
 using Microsoft.EntityFrameworkCore;
 
 namespace Infrastructure.DataAccessManager.EFCore.Contexts
 {
 
-    public class QueryContext : DataContext, Application.Interfaces.Contexts.IQueryContext
+    public class QueryContext : DataContext, IQueryContext
     {
         public QueryContext(DbContextOptions<DataContext> options) : base(options)
         {

@@ -1,0 +1,30 @@
+namespace Domain.Entities
+{
+    /// <summary>
+    /// An uploaded image: the bytes are stored under FileName, the row keeps what was uploaded.
+    /// </summary>
+    public class FileImage
+    {
+        public int ID { get; set; }
+        public string FileName { get; set; }
+        public string? OriginalFileName { get; set; }
+        public string? Extension { get; set; }
+        public long? Size { get; set; }
+        public string? Description { get; set; }
+        public string? CreatedById { get; set; }
+    }
+
+    /// <summary>
+    /// An uploaded document, kept the same way as an image.
+    /// </summary>
+    public class FileDocument
+    {
+        public int ID { get; set; }
+        public string FileName { get; set; }
+        public string? OriginalFileName { get; set; }
+        public string? Extension { get; set; }
+        public long? Size { get; set; }
+        public string? Description { get; set; }
+        public string? CreatedById { get; set; }
+    }
+}
