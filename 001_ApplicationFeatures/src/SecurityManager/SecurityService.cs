@@ -172,13 +172,25 @@ public class SecurityService : ISecurityService
     public async Task<List<GetMyProfileListResultDto>> GetMyProfileListAsync(
         string userId, CancellationToken cancellationToken = default)
     {
-        return new List<GetMyProfileListResultDto>();
+        return await _context.Users.Where(x => x.ID.ToString() == userId)
+            .Select(x => new GetMyProfileListResultDto
+            {
+                FullName = x.FullName,
+                UserName = x.UserName,
+                Avatar = x.Avatar,
+                CompanyName = x.CompanyName
+            })
+            .ToListAsync(cancellationToken);
     }
 
     public async Task UpdateMyProfileAsync(
         string userId, string firstName, string lastName,
         string companyName, CancellationToken cancellationToken)
     {
+        var user = await _context.Users.Where(x => x.ID.ToString() == userId).SingleOrDefaultAsync(cancellationToken)
+            ?? throw new Exception("Unable to load user with id: " + userId);
+        user.FullName = $"{firstName} {lastName}".Trim();
+        user.CompanyName = companyName;
         await _context.SaveChangesAsync();
     }
 
@@ -191,9 +203,14 @@ public class SecurityService : ISecurityService
 
     public async Task<List<GetUserListResultDto>> GetUserListAsync(CancellationToken cancellationToken)
     {
-          return null;
-
-
+        return await _context.Users.Select(x => new GetUserListResultDto
+        {
+            Id = Security.EncryptString(x.ID.ToString()),
+            UserName = x.UserName,
+            FullName = x.FullName,
+            Active = x.Active,
+            UserGroupId = x.UserGroupID
+        }).ToListAsync(cancellationToken);
     }
 
     public async Task<List<GetUserNameListResultDto>> GetUserNameListAsync(CancellationToken cancellationToken)
@@ -217,7 +234,17 @@ public class SecurityService : ISecurityService
         if (!password.Equals(confirmPassword))
             throw new Exception("Password and ConfirmPassword is different.");
 
-        return null;
+        var user = new Users
+        {
+            UserName = email,
+            Password = _passwordHasher.HashPassword(password),
+            FullName = $"{firstName} {lastName}".Trim(),
+            Active = !isBlocked
+        };
+        _context.Users.Add(user);
+        await _context.SaveChangesAsync(cancellationToken);
+
+        return new CreateUserResultDto { Id = Security.EncryptString(user.ID.ToString()), UserName = user.UserName, FullName = user.FullName };
     }
 
     public async Task<UpdateUserResultDto> UpdateUserAsync(
@@ -229,9 +256,11 @@ public class SecurityService : ISecurityService
         var user = await _context.Users.Where(x => x.ID.ToString() == userId).SingleOrDefaultAsync(cancellationToken)
             ?? throw new Exception("Unable to load user with id: " + userId);
 
-        
+        user.FullName = $"{firstName} {lastName}".Trim();
+        user.Active = !isBlocked && !isDeleted;
+        await _context.SaveChangesAsync(cancellationToken);
 
-        return new UpdateUserResultDto();
+        return new UpdateUserResultDto { Id = Security.EncryptString(user.ID.ToString()), FullName = user.FullName, Active = user.Active };
     }
 
     public async Task<DeleteUserResultDto> DeleteUserAsync(
@@ -240,9 +269,10 @@ public class SecurityService : ISecurityService
         var user = await _context.Users.Where(x => x.ID.ToString() == userId).SingleOrDefaultAsync(cancellationToken)
             ?? throw new Exception("Unable to load user with id: " + userId);
 
-  
+        _context.Users.Remove(user);
+        await _context.SaveChangesAsync(cancellationToken);
 
-        return new DeleteUserResultDto();
+        return new DeleteUserResultDto { Id = Security.EncryptString(user.ID.ToString()), UserName = user.UserName };
     }
 
     public async Task ChangeAvatarAsync(string userId, string avatar, CancellationToken cancellationToken)
@@ -250,7 +280,8 @@ public class SecurityService : ISecurityService
         var user = await _context.Users.Where(x => x.ID.ToString() == userId).SingleOrDefaultAsync(cancellationToken)
             ?? throw new Exception("Unable to load user with id: " + userId);
 
-  
+        user.Avatar = avatar;
+        await _context.SaveChangesAsync(cancellationToken);
     }
 
     public string GetPublicKey() => _rsaKeyService.GetPublicKeyPem();

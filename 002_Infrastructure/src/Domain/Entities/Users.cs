@@ -11,6 +11,8 @@ namespace Domain.Entities
         public bool Active { get; set; }
         public int? UserGroupID { get; set; }
         public string? FullName { get; set; }
+        public string? Avatar { get; set; }
+        public string? CompanyName { get; set; }
     }
 
     /// <summary>

@@ -8,9 +8,12 @@ namespace Domain.Entities.Single
         public int val { get; set; }
     }
 
-    // One row per account whose limit a document breaks; only the row count is read.
+    /// <summary>
+    /// One row per account whose limit a document breaks; only the row count is read.
+    /// </summary>
     public class CheckHesabEntity
     {
+        public int HesabID { get; set; }
     }
 
     // A keyless raw-SQL result shape that no job reads.
