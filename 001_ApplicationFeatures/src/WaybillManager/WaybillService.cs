@@ -365,8 +365,8 @@ public class WaybillService : IWaybillService
 
             _context.StoreReceiptDetails.RemoveRange(details);
             _context.StoreReceipts.Remove(receipt);
-            _context.ExecuteSql("dbo.[_Update_SupplyKala] @Where = {0}", $"({affectedKalaIds})");
             await _context.SaveChangesAsync();
+            _context.ExecuteSql("dbo.[_Update_SupplyKala] @Where = {0}", $"({affectedKalaIds})");
             await transaction.CommitAsync();
 
             return OperationResult<object>.Success(null, "حواله با موفقیت حذف شد.", 200);

@@ -11,7 +11,7 @@ namespace AspNetCoreGeneratedDocument;
 /// Razor page that emits the translated strings as script assignments, the page styles, an empty
 /// mount element and a script loader. Everything it writes is static except the localized text.
 /// </summary>
-internal sealed class FrontEnd_Pages_KalaInventory_KalaInventory : Page
+internal sealed partial class FrontEnd_Pages_KalaInventory_KalaInventory : Page
 {
     /// <summary>
     /// Zero-width non-joiner inserted into the Persian CSS comments through {{Zwnj}}. This keeps
