@@ -1,3 +1,4 @@
+// SmsCenter: a stand-in for the remote SMS centre web service; see Program.cs. This file: the host and the centre.
 using System.Security;
 using System.Text;
 using System.Xml;

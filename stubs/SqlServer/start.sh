@@ -16,7 +16,7 @@ if [ -z "$(pg_lsclusters -h)" ]; then
     as_postgres pg_createcluster "$(ls /usr/lib/postgresql | sort -n | tail -1)" main
 fi
 read -r version cluster _ <<<"$(pg_lsclusters -h | head -1)"
-as_postgres pg_ctlcluster "$version" "$cluster" start 2>/dev/null || true
+as_postgres pg_ctlcluster "$version" "$cluster" start &>/dev/null || true
 until as_postgres pg_isready -q; do sleep 0.5; done
 
 export PGOPTIONS='-c client_min_messages=warning'
