@@ -21,15 +21,9 @@ DO $$ BEGIN CREATE OPERATOR dbo.= (LEFTARG = integer, RIGHTARG = boolean, FUNCTI
 DO $$ BEGIN CREATE OPERATOR dbo.<> (LEFTARG = boolean, RIGHTARG = integer, FUNCTION = dbo.tsql_bool_ne_int); EXCEPTION WHEN duplicate_function OR duplicate_object THEN NULL; END $$;
 DO $$ BEGIN CREATE OPERATOR dbo.<> (LEFTARG = integer, RIGHTARG = boolean, FUNCTION = dbo.tsql_int_ne_bool); EXCEPTION WHEN duplicate_function OR duplicate_object THEN NULL; END $$;
 
--- Bit logic on bit values, as EF writes it: x ^ y (sent as x # y), ~x, x & y, x | y.
-CREATE OR REPLACE FUNCTION dbo.tsql_bit_xor(boolean, boolean) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT $1 <> $2';
+-- NOT of a bit value, as EF writes it: ~x.
 CREATE OR REPLACE FUNCTION dbo.tsql_bit_not(boolean) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT NOT $1';
-CREATE OR REPLACE FUNCTION dbo.tsql_bit_and(boolean, boolean) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT $1 AND $2';
-CREATE OR REPLACE FUNCTION dbo.tsql_bit_or(boolean, boolean) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT $1 OR $2';
-DO $$ BEGIN CREATE OPERATOR dbo.# (LEFTARG = boolean, RIGHTARG = boolean, FUNCTION = dbo.tsql_bit_xor); EXCEPTION WHEN duplicate_function OR duplicate_object THEN NULL; END $$;
 DO $$ BEGIN CREATE OPERATOR dbo.~ (RIGHTARG = boolean, FUNCTION = dbo.tsql_bit_not); EXCEPTION WHEN duplicate_function OR duplicate_object THEN NULL; END $$;
-DO $$ BEGIN CREATE OPERATOR dbo.& (LEFTARG = boolean, RIGHTARG = boolean, FUNCTION = dbo.tsql_bit_and); EXCEPTION WHEN duplicate_function OR duplicate_object THEN NULL; END $$;
-DO $$ BEGIN CREATE OPERATOR dbo.| (LEFTARG = boolean, RIGHTARG = boolean, FUNCTION = dbo.tsql_bit_or); EXCEPTION WHEN duplicate_function OR duplicate_object THEN NULL; END $$;
 
 -- SUM with T-SQL's result types (SUM(int) is int, SUM(bigint) is bigint); the stand-in writes SUM( as dbo.tsql_sum(.
 CREATE OR REPLACE FUNCTION dbo.tsql_sum_int2(integer, smallint) RETURNS integer
@@ -40,13 +34,3 @@ DO $$ BEGIN CREATE AGGREGATE dbo.tsql_sum(bigint) (SFUNC = pg_catalog.int8pl, ST
 DO $$ BEGIN CREATE AGGREGATE dbo.tsql_sum(numeric) (SFUNC = pg_catalog.numeric_add, STYPE = numeric); EXCEPTION WHEN duplicate_function OR duplicate_object THEN NULL; END $$;
 DO $$ BEGIN CREATE AGGREGATE dbo.tsql_sum(real) (SFUNC = pg_catalog.float4pl, STYPE = real); EXCEPTION WHEN duplicate_function OR duplicate_object THEN NULL; END $$;
 DO $$ BEGIN CREATE AGGREGATE dbo.tsql_sum(double precision) (SFUNC = pg_catalog.float8pl, STYPE = double precision); EXCEPTION WHEN duplicate_function OR duplicate_object THEN NULL; END $$;
-
--- T-SQL functions that keep their names.
-CREATE OR REPLACE FUNCTION dbo.len(text) RETURNS integer
-    LANGUAGE sql IMMUTABLE STRICT AS 'SELECT length(rtrim($1))';
-CREATE OR REPLACE FUNCTION dbo.charindex(text, text) RETURNS integer
-    LANGUAGE sql IMMUTABLE STRICT AS 'SELECT strpos($2, $1)';
-CREATE OR REPLACE FUNCTION dbo.getdate() RETURNS timestamp
-    LANGUAGE sql STABLE AS 'SELECT localtimestamp';
-CREATE OR REPLACE FUNCTION dbo.newid() RETURNS uuid
-    LANGUAGE sql VOLATILE AS 'SELECT gen_random_uuid()';
