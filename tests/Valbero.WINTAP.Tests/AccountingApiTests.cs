@@ -84,6 +84,12 @@ public class AccountingApiTests(ApiFixture api) : IClassFixture<ApiFixture>
             var rows = (await user.Client.GetFromJsonAsync<LedgerDetailResultDto>($"/api/Ledger/detail?accountId={account}"))!.Data;
             Assert.Equal((debit, credit), (rows.Sum(r => Number(r.Debit)), rows.Sum(r => Number(r.Credit))));
         }
+
+        // A number typed in Persian digits is kept.
+        var persianNumber = string.Concat((number + 100).ToString().Select(c => (char)('۰' + c - '0')));
+        response = await user.Client.PostAsJsonAsync("/api/ReceiptVoucher",
+            new SubmitReceiptVoucherRequest { PayerAccountId = payer, ReceiptDate = "1405/03/02", CashAmount = 10, ReceiptNumber = persianNumber });
+        Assert.Equal((number + 100).ToString(), (await response.Content.ReadFromJsonAsync<OperationResult<ReceiptVoucherSubmitResultDto>>())!.Data.ReceiptNumber);
     }
 
     [Fact]

@@ -44,9 +44,10 @@ public class InventoryApiTests(ApiFixture api) : IClassFixture<ApiFixture>
     public async Task InvoicePage_ProductsOfAGroupWithDefaultUnitAndEnabledPrice()
     {
         var user = await api.SignInNewUserAsync();
-        var (group, inGroup, _) = await GoodsAsync();
+        var (group, inGroup, outside) = await GoodsAsync();
 
         Assert.Contains(await user.Client.GetFromJsonAsync<List<CategoryListItemDto>>("/api/InvoicePage/categories"), c => c.Id == group);
+        Assert.Contains(await user.Client.GetFromJsonAsync<List<ProductListItemDto>>("/api/InvoicePage/products"), p => p.Id == outside);
         var product = Assert.Single((await user.Client.GetFromJsonAsync<List<ProductListItemDto>>($"/api/InvoicePage/products?groupKalaId={group}"))!);
         Assert.Equal((inGroup, "جعبه", 12m, 1500m), (product.Id, product.Unit, product.SelectedUnitRatio, product.Price));
 

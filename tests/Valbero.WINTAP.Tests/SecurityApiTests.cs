@@ -62,6 +62,7 @@ public class SecurityApiTests(ApiFixture api) : IClassFixture<ApiFixture>
         var fresh = await device.GetFromJsonAsync<DeviceStatusResultDto>("/api/Security/device-status");
         Assert.False(fresh!.Paired);
         Assert.Equal(HttpStatusCode.Unauthorized, (await device.PostAsync("/api/Security/silent-login", null)).StatusCode);
+        Assert.False(await device.GetFromJsonAsync<bool>("/api/Security/check-device"));
         // The serial the device shows is registered for it (the desktop program does this), then paired.
         await api.InsertAsync("Tablet", new { fresh.SerialNumber, IsExpire = false });
         var pair = await user.Client.PostAsJsonAsync("/api/Security/pair", new { fresh.SerialNumber });
@@ -71,6 +72,9 @@ public class SecurityApiTests(ApiFixture api) : IClassFixture<ApiFixture>
         Assert.True(paired!.Paired);
         Assert.Equal(fresh.SerialNumber, paired.SerialNumber);
         Assert.True(await device.GetFromJsonAsync<bool>("/api/Security/check-device"));
+        var wrongSecret = api.CreateClient();
+        wrongSecret.DefaultRequestHeaders.Add("Cookie", $"TabletId={paired.SerialNumber}; TabletSecret=wrong");
+        Assert.False(await wrongSecret.GetFromJsonAsync<bool>("/api/Security/check-device"));
         var silent = await device.PostAsync("/api/Security/silent-login", null);
         Assert.Equal(user.EncryptedId, (await silent.Content.ReadFromJsonAsync<LoginResultDto>())!.UserId);
     }

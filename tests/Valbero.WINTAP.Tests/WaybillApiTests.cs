@@ -18,7 +18,6 @@ public class WaybillApiTests(ApiFixture api) : IClassFixture<ApiFixture>
         var user = await api.SignInNewUserAsync();
         var group = Convert.ToInt32(await api.ExecuteAsync("SELECT UserGroupID FROM Users WHERE ID = @id", new Dictionary<string, object> { ["id"] = user.UserId }));
         await api.InsertAsync("UserGroupFormView", new { UserGroupID = group, LatinName = "frmStoreRecieptHavala", AddState = true, EditState = true, DeleteState = true }, key: null);
-        await api.InsertAsync("SettingList", new { KSetProperties = "StoreinFactorSell", UserID = user.UserId, ListId = 1L });
         await api.InsertAsync("FinancialYear", new { TitleDate = "1405", State = 1 });
         var customer = await api.InsertAsync("Account_Hesab", new { Code = "C1", Nam = "مشتری", Nam_Khanivadegi = "حواله" });
         var kala = await api.InsertAsync("_Kala", new { Num = Guid.NewGuid().ToString("N")[..8], Title = "کالای حواله" }, "Sel");
@@ -35,19 +34,27 @@ public class WaybillApiTests(ApiFixture api) : IClassFixture<ApiFixture>
     public async Task Waybill_SubmitGetUpdateDelete_MoveTheStock()
     {
         var (user, customer, kala) = await SetUpAsync();
-
-        var submit = await user.Client.PostAsJsonAsync("/api/Waybill", new SubmitWaybillRequest
+        var other = await api.InsertAsync("_Kala", new { Num = Guid.NewGuid().ToString("N")[..8], Title = "کالای دیگر" }, "Sel");
+        var request = new SubmitWaybillRequest
         {
             InvoiceNo = 42, IssueDate = "1405/03/01", IssueTime = "09:00", CustomerId = customer, Notes = "یادداشت",
-            Items = [new WaybillRequestItem { Id = kala, Qty = 3 }]
-        });
+            Items = [new WaybillRequestItem { Id = kala, Qty = 3 }, new WaybillRequestItem { Id = other, Qty = 2 }]
+        };
+
+        // Neither an own nor a shared default store: refused; then the store shared by all users is taken.
+        Assert.Equal(HttpStatusCode.BadRequest, (await user.Client.PostAsJsonAsync("/api/Waybill", request)).StatusCode);
+        await api.InsertAsync("SettingList", new { KSetProperties = "StoreinFactorSell", ListId = 4L });
+        var submit = await user.Client.PostAsJsonAsync("/api/Waybill", request);
+        await api.ExecuteAsync("DELETE FROM SettingList WHERE KSetProperties = 'StoreinFactorSell' AND UserID IS NULL");
         var id = (await submit.Content.ReadFromJsonAsync<OperationResult<WaybillSubmitResultDto>>())!.Data.StoreReceiptId;
+        Assert.Equal(4, await api.ExecuteAsync($"SELECT StoreOut FROM StoreReceipts WHERE ID = {id}"));
         Assert.Equal(7m, await StockAsync(user, kala));
 
         var details = (await user.Client.GetFromJsonAsync<OperationResult<WaybillDetailsDto>>($"/api/Waybill/{id}"))!.Data;
         Assert.Equal(("42", "مشتری حواله", "یادداشت"), (details.Header.ReceiptNumber, details.Header.CustomerName, details.Header.Notes));
-        Assert.Equal((kala, 3m), (Assert.Single(details.Items).KalaID, details.Items[0].Qty));
-        Assert.Contains(await user.Client.GetFromJsonAsync<List<OrderListItemDto>>("/api/OrdersListPage/waybill"), o => o.Id == id && o.ItemsCount == 3);
+        Assert.Contains(details.Items, i => (i.KalaID, i.Qty) == (kala, 3m));
+        Assert.Contains(await user.Client.GetFromJsonAsync<List<OrderListItemDto>>("/api/OrdersListPage/waybill"), o => o.Id == id && o.ItemsCount == 5);
+        await api.InsertAsync("SettingList", new { KSetProperties = "StoreinFactorSell", UserID = user.UserId, ListId = 1L });
 
         var update = await user.Client.PutAsJsonAsync("/api/Waybill", new UpdateWaybillRequest
         {
@@ -55,6 +62,7 @@ public class WaybillApiTests(ApiFixture api) : IClassFixture<ApiFixture>
         });
         Assert.Equal(HttpStatusCode.OK, update.StatusCode);
         Assert.Equal(5m, await StockAsync(user, kala));
+        Assert.Equal(0m, await StockAsync(user, other));
 
         Assert.Equal(HttpStatusCode.OK, (await user.Client.DeleteAsync($"/api/Waybill/{id}")).StatusCode);
         Assert.Equal(10m, await StockAsync(user, kala));

@@ -18,14 +18,15 @@ public class SettingListResolverService : ISettingListResolverService
         _context = context;
     }
     /// <summary>
-    /// Takes the lowest ListId for this key and user. With no matching row the query yields 0, so
-    /// callers get 0, never null.
+    /// Takes the lowest ListId for this key, the user's rows before the shared ones (UserID null).
+    /// Returns null when neither exists.
     /// </summary>
     public async Task<int?> GetDefaultSettingListIdAsync(string kSetProperties, int userId)
-        => (int)await _context.Set<SettingListView>()
-            .Where(s => s.KSetProperties == kSetProperties && s.UserID == userId)
-            .OrderBy(s => s.ListId)
-            .Select(s => (long)s.ListId)
+        => (int?)await _context.Set<SettingListView>()
+            .Where(s => s.KSetProperties == kSetProperties && (s.UserID == userId || s.UserID == null))
+            .OrderBy(s => s.UserID == null)
+            .ThenBy(s => s.ListId)
+            .Select(s => (long?)s.ListId)
             .FirstOrDefaultAsync();
 
     /// <summary>

@@ -39,10 +39,10 @@ public class InvoicePageService : IInvoicePageService
         var priceTypeId = await _settingListResolverService
             .GetEnabledListIdAsync<KPriceTypes>(currentUserId, SourceApplication.Web);
 
-        // The inner join drops products without any KalaGroups row, even when no group filter is
-        // given, and Distinct removes repeats from multiple group memberships.
+        // The left join keeps products without any KalaGroups row when no group filter is given,
+        // and Distinct removes repeats from multiple group memberships.
         var products = await _context.KalaPriceShowViews
-            .Join(_context.KalaGroups, kpv => kpv.ID, kg => kg.KalaID,
+            .LeftJoin(_context.KalaGroups, kpv => kpv.ID, kg => kg.KalaID,
                 (kpv, kg) => new { kpv, kg })
             .Where(x => !groupKalaId.HasValue || x.kg.GroupKalaID == groupKalaId.Value)
             .Select(x => new

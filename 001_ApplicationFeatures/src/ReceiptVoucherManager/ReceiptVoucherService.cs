@@ -270,12 +270,10 @@ public class ReceiptVoucherService : IReceiptVoucherService
     int receiptNumber;
     try
     {
-      // A caller-supplied number is used only if it parses as a positive integer. Anything else,
-      // including non-numeric text, falls back to the next free number, so a bad value never fails
-      // the request.
-      if (!string.IsNullOrWhiteSpace(request.ReceiptNumber)
-          && int.TryParse(request.ReceiptNumber.Trim(), out var userProvided)
-          && userProvided > 0)
+      // A caller-supplied number, in English or Persian digits, is used only if it parses as a
+      // positive integer. Anything else, including non-numeric text, falls back to the next free
+      // number, so a bad value never fails the request.
+      if (ParseNullableInt(request.ReceiptNumber) is { } userProvided && userProvided > 0)
       {
         receiptNumber = userProvided;
       }

@@ -334,7 +334,7 @@ public class SecurityService : ISecurityService
     public async Task<bool> CheckDeviceValidAsync(string tabletId, string tabletSecret, CancellationToken cancellationToken)
     {
         if (string.IsNullOrWhiteSpace(tabletId)) return false;
-        var cacheKey = $"device_valid_{tabletId}";
+        var cacheKey = (nameof(CheckDeviceValidAsync), tabletId, tabletSecret);
         if (_cache.TryGetValue(cacheKey, out bool cachedResult)) return cachedResult;
         
         var tablet = await _context.Tablets.AsNoTracking()

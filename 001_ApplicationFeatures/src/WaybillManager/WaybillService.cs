@@ -311,10 +311,10 @@ public class WaybillService : IWaybillService
 
             await _context.SaveChangesAsync();
 
-            // The refresh runs after SaveChangesAsync, so it covers the item set as it stands
-            // after this edit.
-            _context.ExecuteSql("dbo.[_Update_SupplyKala] @Where = {0}",
-                $"(select Distinct KalaId from StoreReceiptDetails where StoreReceiptID={receipt.ID})");
+            // The refresh runs after SaveChangesAsync and covers the items of the waybill before
+            // and after this edit, so a removed item's stock comes back too.
+            var affectedKalaIds = string.Join(",", existingDetails.Select(d => d.KalaID).Concat(request.Items.Select(i => (int?)i.Id)).Distinct());
+            _context.ExecuteSql("dbo.[_Update_SupplyKala] @Where = {0}", $"({affectedKalaIds})");
 
             await transaction.CommitAsync();
 
