@@ -194,7 +194,7 @@ sealed class Session(Stream stream, Settings cfg, int id)
         }
         w.ReturnStatus(0);
         for (var i = 0; i < ps.Count; i++)
-            if (ps[i].IsOutput) w.ReturnValue(i, ps[i].Name, ps[i].Type.Nullable(), null);
+            if (ps[i].IsOutput) w.ReturnValue(i, ps[i].Name, ps[i].Type, null);
         w.Done(DoneProc, ok ? 0 : Failed, 0, 0);
     }
 
@@ -285,11 +285,7 @@ sealed class Session(Stream stream, Settings cfg, int id)
         if (_inTx && e is PostgresException) _txFailed = true;
         var (number, text) = e switch
         {
-            PostgresException pe => (pe.SqlState switch
-            {
-                "23505" => 2627, "23503" => 547, "23502" => 515, "40001" or "40P01" => 1205, "42P01" => 208,
-                "42703" => 207, "22P02" => 245, "22003" => 8115, "22001" => 8152, "22012" => 8134, _ => 50000,
-            }, pe.MessageText + (pe.Detail is { Length: > 0 } d ? " " + d : "")),
+            PostgresException pe => (50000, pe.MessageText + (pe.Detail is { Length: > 0 } d ? " " + d : "")),
             TdsError te => (te.Number, te.Message),
             _ => (50000, e.Message),
         };
@@ -345,9 +341,6 @@ sealed class Session(Stream stream, Settings cfg, int id)
     {
         null => DBNull.Value,
         bool b => b ? "1" : "0",
-        DateTime d => d.ToString("yyyy-MM-dd HH:mm:ss.FFFFFFF", CultureInfo.InvariantCulture),
-        DateTimeOffset d => d.ToString("yyyy-MM-dd HH:mm:ss.FFFFFFFzzz", CultureInfo.InvariantCulture),
-        byte[] b => "\\x" + Convert.ToHexString(b),
         _ => Convert.ToString(v, CultureInfo.InvariantCulture)!,
     };
 
@@ -383,20 +376,11 @@ sealed class Session(Stream stream, Settings cfg, int id)
             var scale = facets.Groups[2].Success ? int.Parse(facets.Groups[2].Value) : 0;
             var tds = kinds[i] switch
             {
-                "int2" => TdsType.Of(TdsType.IntN, 2),
                 "int4" => TdsType.Of(TdsType.IntN, 4),
-                "int8" or "oid" => TdsType.Of(TdsType.IntN, 8),
+                "int8" => TdsType.Of(TdsType.IntN, 8),
                 "bool" => TdsType.Of(TdsType.BitN, 1),
-                "float4" => TdsType.Of(TdsType.FltN, 4),
-                "float8" => TdsType.Of(TdsType.FltN, 8),
                 "numeric" when size is { } p => TdsType.Decimal(Math.Min(p, 38), Math.Min(scale, 38)),
-                "numeric" or "money" => TdsType.Decimal(38, 0), // scale set from the rows below
-                "bytea" => TdsType.Of(TdsType.BigVarBinary, 0xFFFF),
-                "timestamp" => TdsType.Of(TdsType.DateTime2N, 0, 0, 7),
-                "timestamptz" => TdsType.Of(TdsType.DateTimeOffsetN, 0, 0, 7),
-                "date" => TdsType.Of(TdsType.DateN),
-                "time" => TdsType.Of(TdsType.TimeN, 0, 0, 7),
-                "uuid" => TdsType.Of(TdsType.Guid, 16),
+                "numeric" => TdsType.Decimal(38, 0), // scale set from the rows below
                 "varchar" or "bpchar" when size is > 0 and <= 4000 => TdsType.Of(TdsType.NVarChar, size.Value * 2),
                 _ => TdsType.Of(TdsType.NVarChar, 0xFFFF),
             };
@@ -413,12 +397,7 @@ sealed class Session(Stream stream, Settings cfg, int id)
             for (var i = 0; i < row.Length; i++)
                 row[i] = rd.IsDBNull(i) ? null : kinds[i] switch
                 {
-                    "timestamptz" => rd.GetFieldValue<DateTimeOffset>(i),
-                    "date" => rd.GetFieldValue<DateTime>(i),
-                    "time" => rd.GetFieldValue<TimeSpan>(i),
-                    "oid" => Convert.ToInt64(rd.GetValue(i)),
-                    "int2" or "int4" or "int8" or "bool" or "float4" or "float8" or "numeric" or "money" or "bytea"
-                        or "timestamp" or "uuid" => rd.GetValue(i),
+                    "int4" or "int8" or "bool" or "numeric" => rd.GetValue(i),
                     _ => rd.GetValue(i) is var v && v is string ? v : Convert.ToString(v, CultureInfo.InvariantCulture),
                 };
             rows.Add(row);
@@ -426,7 +405,7 @@ sealed class Session(Stream stream, Settings cfg, int id)
         rd.Close();
 
         for (var i = 0; i < columns.Count; i++)
-            if (kinds[i] is "numeric" or "money" && columns[i].Type.Precision == 38 && columns[i].Type.Scale == 0)
+            if (kinds[i] is "numeric" && columns[i].Type.Precision == 38 && columns[i].Type.Scale == 0)
             {
                 // unconstrained numeric: precision 38 and the largest scale in the rows
                 var max = rows.Select(r => r[i] is decimal d ? (decimal.GetBits(d)[3] >> 16) & 0xFF : 0).DefaultIfEmpty(0).Max();

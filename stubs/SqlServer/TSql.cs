@@ -41,12 +41,6 @@ static class TSql
         "CALL", "DO", "SET", "BEGIN", "COMMIT", "ROLLBACK", "SAVE", "EXEC", "EXECUTE", "RAISERROR", "THROW",
     };
 
-    static readonly HashSet<string> TableHints = new(StringComparer.OrdinalIgnoreCase)
-    {
-        "NOLOCK", "READUNCOMMITTED", "READCOMMITTED", "UPDLOCK", "ROWLOCK", "HOLDLOCK", "PAGLOCK", "TABLOCK", "TABLOCKX",
-        "XLOCK", "READPAST", "SERIALIZABLE", "REPEATABLEREAD", "NOWAIT",
-    };
-
     public static List<Stmt> Translate(string sql)
     {
         var result = new List<Stmt>();
@@ -281,23 +275,6 @@ static class TSql
                 }
             }
             else if (Is(t[i], "ISNULL") && paren) t[i] = W("COALESCE");
-            else if (Is(t[i], "COUNT_BIG") && paren) t[i] = W("COUNT");
-            else if (Is(t[i], "SUM") && paren) t[i] = W("dbo.tsql_sum");
-            else if (Is(t[i], "LIKE")) t[i] = W("ILIKE");
-            else if (Is(t[i], "COUNT") && paren)
-            {
-                // COUNT is int in T-SQL, bigint in PostgreSQL
-                var end = Close(t, i + 1);
-                if (end + 2 < t.Count && Is(t[end + 1], "OVER") && t[end + 2].Text == "(") end = Close(t, end + 2);
-                t.InsertRange(end + 1, [W("AS"), W("int"), new(K.Op, ")")]);
-                t.InsertRange(i, [W("CAST"), new(K.Op, "(")]);
-                i += 2;
-            }
-            else if (Is(t[i], "WITH") && i > 0 && paren && i + 2 < t.Count && TableHints.Contains(t[i + 2].Text))
-            {
-                t.RemoveRange(i, Close(t, i + 1) - i + 1); // table hints such as WITH (NOLOCK)
-                i--;
-            }
         }
     }
 
@@ -305,19 +282,9 @@ static class TSql
     {
         var m = Regex.Match(type, @"^([a-z0-9_]+)(?:\((.*)\))?$");
         if (!m.Success) return type;
-        var arg = m.Groups[2].Value;
         return m.Groups[1].Value switch
         {
             "bit" => "boolean",
-            "tinyint" => "smallint",
-            "nvarchar" or "varchar" or "nchar" or "char" or "sysname" => arg is "" or "max" ? "text" : $"varchar({arg})",
-            "ntext" or "text" or "xml" => "text",
-            "datetime" or "datetime2" or "smalldatetime" => "timestamp",
-            "datetimeoffset" => "timestamptz",
-            "uniqueidentifier" => "uuid",
-            "float" => arg != "" && int.TryParse(arg, out var bits) && bits <= 24 ? "real" : "double precision",
-            "money" or "smallmoney" => "numeric(19,4)",
-            "varbinary" or "binary" or "image" or "rowversion" or "timestamp" => "bytea",
             _ => type,
         };
     }
@@ -414,11 +381,6 @@ static class TSql
                 i++;
                 t.Add(new Tok(K.QId, Quote(name.ToString()), name.ToString()));
             }
-            else if (c == '0' && next is 'x' or 'X')
-            {
-                for (i += 2; i < s.Length && Uri.IsHexDigit(s[i]); i++) { }
-                t.Add(new Tok(K.Str, $"'\\x{s[(start + 2)..i]}'::bytea"));
-            }
             else if (char.IsDigit(c) || c == '.' && char.IsDigit(next))
             {
                 while (i < s.Length && (char.IsDigit(s[i]) || s[i] == '.')) i++;
@@ -438,8 +400,8 @@ static class TSql
             else
             {
                 var two = s.Substring(i, Math.Min(2, s.Length - i));
-                i += two is "<>" or "!=" or "<=" or ">=" or "::" or "||" or "!<" or "!>" ? 2 : 1;
-                t.Add(new Tok(K.Op, s[start..i] switch { "!<" => ">=", "!>" => "<=", "^" => "#", var op => op })); // ^ is XOR
+                i += two is "<>" or "!=" or "<=" or ">=" or "::" or "||" ? 2 : 1;
+                t.Add(new Tok(K.Op, s[start..i] switch { "^" => "#", var op => op })); // ^ is XOR
             }
         }
         return t;

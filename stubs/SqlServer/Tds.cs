@@ -68,7 +68,6 @@ sealed class TdsReader(byte[] data, int pos = 0)
     public byte U8() => data[Pos++];
     public ushort U16() { var v = BitConverter.ToUInt16(data, Pos); Pos += 2; return v; }
     public int I32() { var v = BitConverter.ToInt32(data, Pos); Pos += 4; return v; }
-    public uint U32() => (uint)I32();
     public ulong U64() { var v = BitConverter.ToUInt64(data, Pos); Pos += 8; return v; }
     public byte[] Bytes(int n) { var v = data.AsSpan(Pos, n).ToArray(); Pos += n; return v; }
     public string Unicode(int chars) { var s = Encoding.Unicode.GetString(data, Pos, chars * 2); Pos += chars * 2; return s; }
@@ -202,22 +201,18 @@ sealed record TdsColumn(string Name, TdsType Type);
 /// <summary>A TDS TYPE_INFO: the type byte with its length, precision, scale and collation.</summary>
 sealed class TdsType
 {
-    public const byte Guid = 0x24, IntN = 0x26, DateN = 0x28, TimeN = 0x29, DateTime2N = 0x2A, DateTimeOffsetN = 0x2B,
-        Int1 = 0x30, Bit = 0x32, Int2 = 0x34, Int4 = 0x38, DateTim4 = 0x3A, Flt4 = 0x3B, Money = 0x3C, DateTime = 0x3D,
-        Flt8 = 0x3E, BitN = 0x68, DecimalN = 0x6A, NumericN = 0x6C, FltN = 0x6D, MoneyN = 0x6E, DateTimN = 0x6F,
-        Money4 = 0x7A, Int8 = 0x7F, BigVarBinary = 0xA5, BigVarChar = 0xA7, BigBinary = 0xAD, BigChar = 0xAF,
-        NVarChar = 0xE7, NChar = 0xEF, Image = 0x22, Text = 0x23, NText = 0x63;
+    public const byte IntN = 0x26, Bit = 0x32, Int2 = 0x34, Int4 = 0x38, BitN = 0x68, DecimalN = 0x6A, NumericN = 0x6C,
+        Int8 = 0x7F, BigVarChar = 0xA7, BigChar = 0xAF, NVarChar = 0xE7, NChar = 0xEF;
 
     public static readonly byte[] DefaultCollation = [0x09, 0x04, 0xD0, 0x00, 0x34]; // SQL_Latin1_General_CP1_CI_AS
-    static readonly System.DateTime Epoch1 = new(1, 1, 1), Epoch1900 = new(1900, 1, 1);
 
     public byte Code;
     public int MaxLen;
     public byte Precision, Scale;
     public byte[] Collation = DefaultCollation;
 
-    bool IsPlp => MaxLen == 0xFFFF && Code is NVarChar or BigVarChar or BigVarBinary or NChar or BigChar or BigBinary;
-    bool IsShortLen => Code is NVarChar or BigVarChar or BigVarBinary or NChar or BigChar or BigBinary;
+    bool IsPlp => MaxLen == 0xFFFF && Code is NVarChar or BigVarChar or NChar or BigChar;
+    bool IsShortLen => Code is NVarChar or BigVarChar or NChar or BigChar;
 
     public static TdsType Of(byte code, int maxLen = 0, byte precision = 0, byte scale = 0) =>
         new() { Code = code, MaxLen = maxLen, Precision = precision, Scale = scale };
@@ -230,51 +225,26 @@ sealed class TdsType
         var t = new TdsType { Code = r.U8() };
         switch (t.Code)
         {
-            case Int1 or Bit: t.MaxLen = 1; break;
+            case Bit: t.MaxLen = 1; break;
             case Int2: t.MaxLen = 2; break;
-            case Int4 or Flt4 or Money4 or DateTim4: t.MaxLen = 4; break;
-            case Int8 or Flt8 or Money or DateTime: t.MaxLen = 8; break;
-            case IntN or BitN or FltN or MoneyN or DateTimN or Guid: t.MaxLen = r.U8(); break;
+            case Int4: t.MaxLen = 4; break;
+            case Int8: t.MaxLen = 8; break;
+            case IntN or BitN: t.MaxLen = r.U8(); break;
             case DecimalN or NumericN: t.MaxLen = r.U8(); t.Precision = r.U8(); t.Scale = r.U8(); break;
-            case DateN: break;
-            case TimeN or DateTime2N or DateTimeOffsetN: t.Scale = r.U8(); break;
             case NVarChar or NChar or BigVarChar or BigChar: t.MaxLen = r.U16(); t.Collation = r.Bytes(5); break;
-            case BigVarBinary or BigBinary: t.MaxLen = r.U16(); break;
-            case Text or NText: t.MaxLen = r.I32(); t.Collation = r.Bytes(5); break;
-            case Image: t.MaxLen = r.I32(); break;
             default: throw new NotSupportedException($"TDS type 0x{t.Code:X2} is not supported by the stand-in");
         }
         return t;
     }
 
-    /// <summary>The same type in its nullable form, for echoing a parameter back.</summary>
-    public TdsType Nullable() => Code switch
-    {
-        Int1 or Int2 or Int4 or Int8 => Of(IntN, MaxLen),
-        Bit => Of(BitN, 1),
-        Flt4 or Flt8 => Of(FltN, MaxLen),
-        Money or Money4 => Of(MoneyN, MaxLen),
-        DateTime or DateTim4 => Of(DateTimN, MaxLen),
-        _ => this,
-    };
-
     public NpgsqlDbType PgType => Code switch
     {
-        Int1 or Int2 => NpgsqlDbType.Smallint,
+        Int2 => NpgsqlDbType.Smallint,
         Int4 => NpgsqlDbType.Integer,
         Int8 => NpgsqlDbType.Bigint,
         IntN => MaxLen switch { 8 => NpgsqlDbType.Bigint, 4 => NpgsqlDbType.Integer, _ => NpgsqlDbType.Smallint },
         Bit or BitN => NpgsqlDbType.Boolean,
-        Flt4 => NpgsqlDbType.Real,
-        Flt8 => NpgsqlDbType.Double,
-        FltN => MaxLen == 4 ? NpgsqlDbType.Real : NpgsqlDbType.Double,
-        DecimalN or NumericN or Money or Money4 or MoneyN => NpgsqlDbType.Numeric,
-        DateTime or DateTim4 or DateTimN or DateTime2N => NpgsqlDbType.Timestamp,
-        DateN => NpgsqlDbType.Date,
-        TimeN => NpgsqlDbType.Time,
-        DateTimeOffsetN => NpgsqlDbType.TimestampTz,
-        Guid => NpgsqlDbType.Uuid,
-        BigVarBinary or BigBinary or Image => NpgsqlDbType.Bytea,
+        DecimalN or NumericN => NpgsqlDbType.Numeric,
         _ => NpgsqlDbType.Text,
     };
 
@@ -282,17 +252,10 @@ sealed class TdsType
     {
         switch (Code)
         {
-            case Int1: return (short)r.U8();
             case Bit: return r.U8() != 0;
             case Int2: return (short)r.U16();
             case Int4: return r.I32();
             case Int8: return (long)r.U64();
-            case Flt4: return BitConverter.Int32BitsToSingle(r.I32());
-            case Flt8: return BitConverter.Int64BitsToDouble((long)r.U64());
-            case Money: case Money4: case DateTime: case DateTim4: return ReadSized(r, MaxLen);
-            case Text or NText or Image:
-                var n = r.I32();
-                return n < 0 ? null : Decode(r.Bytes(n));
         }
         if (IsShortLen)
         {
@@ -310,12 +273,7 @@ sealed class TdsType
         return size == 0 ? null : ReadSized(r, size);
     }
 
-    object Decode(byte[] b) => Code switch
-    {
-        NVarChar or NChar or NText => Encoding.Unicode.GetString(b),
-        BigVarChar or BigChar or Text => Encoding.Latin1.GetString(b),
-        _ => b,
-    };
+    object Decode(byte[] b) => Code is NVarChar or NChar ? Encoding.Unicode.GetString(b) : Encoding.Latin1.GetString(b);
 
     object ReadSized(TdsReader r, int size)
     {
@@ -323,15 +281,6 @@ sealed class TdsType
         {
             case IntN: return size switch { 1 => (short)r.U8(), 2 => (short)r.U16(), 4 => r.I32(), _ => (long)r.U64() };
             case BitN: return r.U8() != 0;
-            case FltN: return size == 4 ? BitConverter.Int32BitsToSingle(r.I32()) : BitConverter.Int64BitsToDouble((long)r.U64());
-            case Money or Money4 or MoneyN:
-                long cents = size == 4 ? r.I32() : ((long)r.I32() << 32) | r.U32();
-                return cents / 10000m;
-            case DateTime or DateTim4 or DateTimN:
-                if (size == 4) return Epoch1900.AddDays(r.U16()).AddMinutes(r.U16());
-                var days = r.I32();
-                return Epoch1900.AddDays(days).AddTicks((long)Math.Round(r.U32() * (10_000_000 / 300.0)));
-            case Guid: return new System.Guid(r.Bytes(16));
             case DecimalN or NumericN:
                 var positive = r.U8() == 1;
                 var raw = new byte[Math.Max(16, size - 1)];
@@ -340,46 +289,20 @@ sealed class TdsType
                     return new decimal(BitConverter.ToInt32(raw, 0), BitConverter.ToInt32(raw, 4), BitConverter.ToInt32(raw, 8), !positive, Scale);
                 var big = (decimal)new BigInteger(raw, isUnsigned: true) / Pow10(Scale);
                 return positive ? big : -big;
-            case DateN: return Epoch1.AddDays(ReadUInt(r, 3));
-            case TimeN: return TimeSpan.FromTicks(ReadUInt(r, size) * TickFactor);
-            case DateTime2N:
-            {
-                var time = ReadUInt(r, size - 3) * TickFactor;
-                return Epoch1.AddDays(ReadUInt(r, 3)).AddTicks(time);
-            }
-            case DateTimeOffsetN:
-            {
-                var time = ReadUInt(r, size - 5) * TickFactor;
-                var utc = Epoch1.AddDays(ReadUInt(r, 3)).AddTicks(time);
-                r.U16(); // the offset; PostgreSQL keeps timestamptz in UTC
-                return new DateTimeOffset(utc, TimeSpan.Zero);
-            }
         }
         throw new NotSupportedException($"TDS type 0x{Code:X2} is not supported by the stand-in");
     }
 
-    long TickFactor => (long)Math.Pow(10, 7 - Scale);
     static decimal Pow10(int n) { decimal p = 1; for (var i = 0; i < n; i++) p *= 10; return p; }
-
-    static long ReadUInt(TdsReader r, int bytes)
-    {
-        long v = 0;
-        for (var i = 0; i < bytes; i++) v |= (long)r.U8() << (8 * i);
-        return v;
-    }
 
     public void WriteTypeInfo(TdsWriter w)
     {
         w.U8(Code);
         switch (Code)
         {
-            case IntN or BitN or FltN or MoneyN or DateTimN or Guid: w.U8((byte)MaxLen); break;
+            case IntN or BitN: w.U8((byte)MaxLen); break;
             case DecimalN or NumericN: w.U8((byte)MaxLen); w.U8(Precision); w.U8(Scale); break;
-            case TimeN or DateTime2N or DateTimeOffsetN: w.U8(Scale); break;
             case NVarChar or NChar or BigVarChar or BigChar: w.U16(MaxLen); w.Bytes(Collation); break;
-            case BigVarBinary or BigBinary: w.U16(MaxLen); break;
-            case Text or NText: w.I32(MaxLen); w.Bytes(Collation); break;
-            case Image: w.I32(MaxLen); break;
         }
     }
 
@@ -390,7 +313,6 @@ sealed class TdsType
             byte[]? b = v switch
             {
                 null => null,
-                byte[] bytes => bytes,
                 string s when Code is BigVarChar or BigChar => Encoding.Latin1.GetBytes(s),
                 _ => Encoding.Unicode.GetBytes(Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture)!),
             };
@@ -399,21 +321,15 @@ sealed class TdsType
             else { w.U16(b.Length); w.Bytes(b); }
             return;
         }
-        if (Code is Text or NText or Image) throw new NotSupportedException("text/ntext/image values are not written");
         if (v == null) { w.U8(0); return; }
         switch (Code)
         {
             case IntN:
                 w.U8((byte)MaxLen);
                 var l = Convert.ToInt64(v);
-                if (MaxLen == 1) w.U8((byte)l); else if (MaxLen == 2) w.U16((int)l); else if (MaxLen == 4) w.I32((int)l); else w.I64(l);
+                if (MaxLen == 4) w.I32((int)l); else w.I64(l);
                 break;
             case BitN: w.U8(1); w.U8(Convert.ToBoolean(v) ? (byte)1 : (byte)0); break;
-            case FltN:
-                w.U8((byte)MaxLen);
-                if (MaxLen == 4) w.I32(BitConverter.SingleToInt32Bits(Convert.ToSingle(v)));
-                else w.I64(BitConverter.DoubleToInt64Bits(Convert.ToDouble(v)));
-                break;
             case DecimalN or NumericN:
             {
                 var d = Math.Round(Convert.ToDecimal(v), Math.Min((int)Scale, 28), MidpointRounding.AwayFromZero);
@@ -428,45 +344,7 @@ sealed class TdsType
                 w.Bytes(raw);
                 break;
             }
-            case DateTimN:
-            {
-                var dt = (System.DateTime)v;
-                w.U8(8); w.I32((dt.Date - Epoch1900).Days);
-                w.I32((int)Math.Round(dt.TimeOfDay.Ticks / (10_000_000 / 300.0)));
-                break;
-            }
-            case Guid: w.U8(16); w.Bytes(((System.Guid)v).ToByteArray()); break;
-            case DateN: w.U8(3); WriteUInt(w, ((System.DateTime)v - Epoch1).Days, 3); break;
-            case TimeN:
-            {
-                var n = TimeBytes;
-                w.U8((byte)n); WriteUInt(w, ((TimeSpan)v).Ticks / TickFactor, n);
-                break;
-            }
-            case DateTime2N:
-            {
-                var dt = (System.DateTime)v;
-                var n = TimeBytes;
-                w.U8((byte)(n + 3)); WriteUInt(w, dt.TimeOfDay.Ticks / TickFactor, n); WriteUInt(w, (dt.Date - Epoch1).Days, 3);
-                break;
-            }
-            case DateTimeOffsetN:
-            {
-                var dto = v is DateTimeOffset o ? o : new DateTimeOffset(System.DateTime.SpecifyKind((System.DateTime)v, DateTimeKind.Utc));
-                var utc = dto.UtcDateTime;
-                var n = TimeBytes;
-                w.U8((byte)(n + 5)); WriteUInt(w, utc.TimeOfDay.Ticks / TickFactor, n); WriteUInt(w, (utc.Date - Epoch1).Days, 3);
-                w.U16((int)dto.Offset.TotalMinutes);
-                break;
-            }
             default: throw new NotSupportedException($"writing TDS type 0x{Code:X2} is not supported");
         }
-    }
-
-    int TimeBytes => Scale <= 2 ? 3 : Scale <= 4 ? 4 : 5;
-
-    static void WriteUInt(TdsWriter w, long v, int bytes)
-    {
-        for (var i = 0; i < bytes; i++) w.U8((byte)(v >> (8 * i)));
     }
 }

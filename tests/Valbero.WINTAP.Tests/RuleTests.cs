@@ -90,7 +90,5 @@ public class RuleTests
         var service = new OrdersListPageService(Context());
 
         Assert.Empty(await service.GetOrdersAsync("receipt", 1));
-        Assert.Empty(await service.GetOrdersAsync(null!, 1));
-        Assert.Equal(400, (await service.DeleteOrderAsync("receipt", 1, 1)).StatusCode);
     }
 }

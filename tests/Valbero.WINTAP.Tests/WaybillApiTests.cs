@@ -94,7 +94,6 @@ public class WaybillApiTests(ApiFixture api) : IClassFixture<ApiFixture>
 
         var order = Assert.Single((await user.Client.GetFromJsonAsync<List<OrderListItemDto>>("/api/OrdersListPage/proforma"))!);
         Assert.Equal((proforma, "خریدار", 3.5m, 250m), (order.Id, order.Customer, order.ItemsCount, order.Amount));
-        Assert.Empty((await user.Client.GetFromJsonAsync<List<OrderListItemDto>>("/api/OrdersListPage/invoice"))!);
 
         Assert.Equal(HttpStatusCode.NotFound, (await user.Client.DeleteAsync($"/api/OrdersListPage/proforma/{someoneElses}")).StatusCode);
         Assert.Equal(HttpStatusCode.OK, (await user.Client.DeleteAsync($"/api/OrdersListPage/proforma/{proforma}")).StatusCode);

@@ -25,39 +25,39 @@ public class CreateDocumentRequest : IRequest<CreateDocumentResult>
 }
 public class CreateDocumentValidator : AbstractValidator<CreateDocumentRequest>
 {
-    public CreateDocumentValidator()
-    {
-        RuleFor(x => x.OriginalFileName).NotEmpty();
-        RuleFor(x => x.Extension).NotEmpty();
-        RuleFor(x => x.Data).NotEmpty();
-        RuleFor(x => x.Size).NotEmpty();
-    }
+	public CreateDocumentValidator()
+	{
+		RuleFor(x => x.OriginalFileName).NotEmpty();
+		RuleFor(x => x.Extension).NotEmpty();
+		RuleFor(x => x.Data).NotEmpty();
+		RuleFor(x => x.Size).NotEmpty();
+	}
 }
 public class CreateDocumentHandler : IRequestHandler<CreateDocumentRequest, CreateDocumentResult>
 {
-    private readonly IFileDocumentService _uploadDocument;
+	private readonly IFileDocumentService _uploadDocument;
 
-    public CreateDocumentHandler(IFileDocumentService uploadDocument)
-    {
-        _uploadDocument = uploadDocument;
-    }
+	public CreateDocumentHandler(IFileDocumentService uploadDocument)
+	{
+		_uploadDocument = uploadDocument;
+	}
 
-    public async Task<CreateDocumentResult> Handle(
-        CreateDocumentRequest request,
-        CancellationToken cancellationToken)
-    {
-        var documentName = await _uploadDocument.UploadAsync(
-            request.OriginalFileName!,
-            request.Extension!,
-            request.Data!,
-            request.Size,
-            request.Description ?? "",
-            request.CreatedById ?? "",
-            cancellationToken);
+	public async Task<CreateDocumentResult> Handle(
+		CreateDocumentRequest request,
+		CancellationToken cancellationToken)
+	{
+		var documentName = await _uploadDocument.UploadAsync(
+			request.OriginalFileName!,
+			request.Extension!,
+			request.Data!,
+			request.Size,
+			request.Description ?? "",
+			request.CreatedById ?? "",
+			cancellationToken);
 
-        return new CreateDocumentResult
-        {
-            DocumentName = documentName
-        };
-    }
+		return new CreateDocumentResult
+		{
+			DocumentName = documentName
+		};
+	}
 }
