@@ -56,17 +56,8 @@ public class SettingListResolverService : ISettingListResolverService
     /// and the program (for example "KPriceTypesWeb"); the user's rows win over the shared rows.
     /// Returns null when neither exists.
     /// </summary>
-    public async Task<int?> GetEnabledListIdAsync<T>(int userId, SourceApplication source)
-    {
-        var key = typeof(T).Name + source;
-        var listId = await _context.Set<SettingListView>()
-            .Where(s => s.KSetProperties == key && (s.UserID == userId || s.UserID == null))
-            .OrderBy(s => s.UserID == null)
-            .ThenBy(s => s.ListId)
-            .Select(s => (long?)s.ListId)
-            .FirstOrDefaultAsync();
-        return (int?)listId;
-    }
+    public Task<int?> GetEnabledListIdAsync<T>(int userId, SourceApplication source)
+        => GetDefaultSettingListIdAsync(typeof(T).Name + source, userId);
 
     /// <summary>
     /// Projecting to a non-nullable int means a goods item with no default unit row yields 0, not

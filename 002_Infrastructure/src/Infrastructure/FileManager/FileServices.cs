@@ -14,7 +14,7 @@ namespace Infrastructure.FileManager
     /// Keeps uploaded bytes in a folder (setting FileStorage:{kind}Folder, default App_Data/{kind}
     /// under the working folder) under a generated unique name, and a row of what was uploaded.
     /// </summary>
-    public abstract class FileStoreService
+    public abstract class FileStoreService<TRow> where TRow : FileRecord, new()
     {
         private readonly DataContext _context;
         private readonly string _folder;
@@ -25,12 +25,17 @@ namespace Infrastructure.FileManager
             _folder = Path.GetFullPath(configuration[$"FileStorage:{kind}Folder"] ?? Path.Combine("App_Data", kind));
         }
 
-        protected async Task<string> StoreAsync(string extension, byte[] data, Func<string, object> row, CancellationToken cancellationToken)
+        public async Task<string> UploadAsync(string originalFileName, string docExtension, byte[] fileData, long? size,
+            string description = "", string createdById = "", CancellationToken cancellationToken = default)
         {
-            var fileName = Guid.NewGuid().ToString("N") + "." + extension.TrimStart('.');
+            var fileName = Guid.NewGuid().ToString("N") + "." + docExtension.TrimStart('.');
             Directory.CreateDirectory(_folder);
-            await File.WriteAllBytesAsync(Path.Combine(_folder, fileName), data, cancellationToken);
-            _context.Add(row(fileName));
+            await File.WriteAllBytesAsync(Path.Combine(_folder, fileName), fileData, cancellationToken);
+            _context.Add(new TRow
+            {
+                FileName = fileName, OriginalFileName = originalFileName, Extension = docExtension,
+                Size = size, Description = description, CreatedById = createdById
+            });
             await _context.SaveChangesAsync(cancellationToken);
             return fileName;
         }
@@ -39,29 +44,13 @@ namespace Infrastructure.FileManager
             File.ReadAllBytesAsync(Path.Combine(_folder, Path.GetFileName(fileName)), cancellationToken);
     }
 
-    public class FileImageService : FileStoreService, IFileImageService
+    public class FileImageService : FileStoreService<FileImage>, IFileImageService
     {
         public FileImageService(DataContext context, IConfiguration configuration) : base(context, configuration, "Image") { }
-
-        public Task<string> UploadAsync(string originalFileName, string docExtension, byte[] fileData, long? size,
-            string description = "", string createdById = "", CancellationToken cancellationToken = default) =>
-            StoreAsync(docExtension, fileData, name => new FileImage
-            {
-                FileName = name, OriginalFileName = originalFileName, Extension = docExtension,
-                Size = size, Description = description, CreatedById = createdById
-            }, cancellationToken);
     }
 
-    public class FileDocumentService : FileStoreService, IFileDocumentService
+    public class FileDocumentService : FileStoreService<FileDocument>, IFileDocumentService
     {
         public FileDocumentService(DataContext context, IConfiguration configuration) : base(context, configuration, "Document") { }
-
-        public Task<string> UploadAsync(string originalFileName, string docExtension, byte[] fileData, long? size,
-            string description = "", string createdById = "", CancellationToken cancellationToken = default) =>
-            StoreAsync(docExtension, fileData, name => new FileDocument
-            {
-                FileName = name, OriginalFileName = originalFileName, Extension = docExtension,
-                Size = size, Description = description, CreatedById = createdById
-            }, cancellationToken);
     }
 }
