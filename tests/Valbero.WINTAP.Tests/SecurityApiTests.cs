@@ -28,6 +28,10 @@ public class SecurityApiTests(ApiFixture api) : IClassFixture<ApiFixture>
         Assert.Contains(login.MenuNavigation.SelectMany(n => n.Children), n => n.Url == "/LedgerDetail/LedgerDetail");
 
         Assert.Equal(HttpStatusCode.OK, (await ApiFixture.LoginAsync(client, Security.EncryptString(legacyUser.ToString()), "legacy")).StatusCode);
+        // The legacy value is kept as a BCrypt hash from then on.
+        var stored = (string)(await api.ExecuteAsync("SELECT Password FROM Users WHERE ID = @id", new Dictionary<string, object> { ["id"] = legacyUser }))!;
+        Assert.True(new PasswordHasher().IsBCryptHash(stored));
+        Assert.Equal(HttpStatusCode.OK, (await ApiFixture.LoginAsync(client, Security.EncryptString(legacyUser.ToString()), "legacy")).StatusCode);
         Assert.Equal(HttpStatusCode.Unauthorized, (await ApiFixture.LoginAsync(client, Security.EncryptString(bcryptUser.ToString()), "wrong")).StatusCode);
         var blocked = await ApiFixture.LoginAsync(client, Security.EncryptString(blockedUser.ToString()), "right");
         Assert.Equal(HttpStatusCode.Unauthorized, blocked.StatusCode);
@@ -75,6 +79,12 @@ public class SecurityApiTests(ApiFixture api) : IClassFixture<ApiFixture>
         var wrongSecret = api.CreateClient();
         wrongSecret.DefaultRequestHeaders.Add("Cookie", $"TabletId={paired.SerialNumber}; TabletSecret=wrong");
         Assert.False(await wrongSecret.GetFromJsonAsync<bool>("/api/Security/check-device"));
+        // Once handed to the device, the secret is not given to another caller that knows only the serial.
+        var serialOnly = api.CreateClient();
+        serialOnly.DefaultRequestHeaders.Add("Cookie", $"TabletId={paired.SerialNumber}");
+        var status = await serialOnly.GetFromJsonAsync<DeviceStatusResultDto>("/api/Security/device-status");
+        Assert.True(status!.Paired);
+        Assert.Null(status.SerialSecret);
         var silent = await device.PostAsync("/api/Security/silent-login", null);
         Assert.Equal(user.EncryptedId, (await silent.Content.ReadFromJsonAsync<LoginResultDto>())!.UserId);
     }

@@ -441,8 +441,8 @@ public class ReceiptVoucherService : IReceiptVoucherService
       {
         State = "F",
         Description = ghabz.GhabzType == 1
-            ? $"قبض دریافت شماره {ghabz.GhabzNumber} {(ghabz.Description != "" ? $"({ghabz.Description})" : "")}".Trim()
-            : $"قبض پرداخت شماره {ghabz.GhabzNumber} {(ghabz.Description != "" ? $"({ghabz.Description})" : "")}".Trim(),
+            ? $"قبض دریافت شماره {ghabz.GhabzNumber} {(!string.IsNullOrEmpty(ghabz.Description) ? $"({ghabz.Description})" : "")}".Trim()
+            : $"قبض پرداخت شماره {ghabz.GhabzNumber} {(!string.IsNullOrEmpty(ghabz.Description) ? $"({ghabz.Description})" : "")}".Trim(),
         DocumentType = 1,
         Version = 1,
         CreatedTime = createTimeJalali,
@@ -450,12 +450,11 @@ public class ReceiptVoucherService : IReceiptVoucherService
         FinancialYearId = finYear.Id
       };
 
-      // Both document counters take the current maximum plus one. MaxAsync over a non-nullable int
-      // throws on an empty table, which the outer catch turns into a failure.
-      var rNumber = await _context.Set<AccDocument>().MaxAsync(d => Convert.ToInt32(d.RNumber));
+      // Both document counters take the current maximum plus one; an empty table counts as 0.
+      var rNumber = await _context.Set<AccDocument>().MaxAsync(d => (int?)Convert.ToInt32(d.RNumber)) ?? 0;
       doc.RNumber = rNumber + 1;
 
-      var rNumberFinal = await _context.Set<AccDocument>().MaxAsync(d => Convert.ToInt32(d.RNumberFinal));
+      var rNumberFinal = await _context.Set<AccDocument>().MaxAsync(d => (int?)Convert.ToInt32(d.RNumberFinal)) ?? 0;
       doc.RNumberFinal = rNumberFinal + 1;
 
       doc.RDate = request.ReceiptDate;
@@ -527,8 +526,8 @@ public class ReceiptVoucherService : IReceiptVoucherService
           AccDocumentID = doc.ID,
           HesabID = ghabz.THesabTakhfif,
           Description = ghabz.GhabzType == 1
-                  ? $"تخفیف قبض دریافت شماره {ghabz.GhabzNumber} {(ghabz.Description != "" ? $"({ghabz.Description})" : "")}".Trim()
-                  : $"تخفیف قبض پرداخت شماره {ghabz.GhabzNumber} {(ghabz.Description != "" ? $"({ghabz.Description})" : "")}".Trim(),
+                  ? $"تخفیف قبض دریافت شماره {ghabz.GhabzNumber} {(!string.IsNullOrEmpty(ghabz.Description) ? $"({ghabz.Description})" : "")}".Trim()
+                  : $"تخفیف قبض پرداخت شماره {ghabz.GhabzNumber} {(!string.IsNullOrEmpty(ghabz.Description) ? $"({ghabz.Description})" : "")}".Trim(),
           Price = ghabz.Takhfif,
           SubSystemId = ghabz.SubsystemID,
           SignBestan = ghabz.GhabzType == 1

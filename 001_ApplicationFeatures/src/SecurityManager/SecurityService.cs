@@ -93,6 +93,13 @@ public class SecurityService : ISecurityService
             var encryptedInput  = Security.EncryptString(plainPassword);
             var encryptedInput2 = Security.EncryptString2(plainPassword);
             passwordMatch = storedHash == encryptedInput || storedHash == encryptedInput2 || storedHash == plainPassword;
+            // A legacy value that matched is replaced by its BCrypt hash, so it is kept no longer in a readable form.
+            if (passwordMatch)
+            {
+                var user = await _context.Users.SingleAsync(d => d.ID == data.ID, cancellationToken);
+                user.Password = _passwordHasher.HashPassword(plainPassword);
+                await _context.SaveChangesAsync(cancellationToken);
+            }
         }
 
         if (!passwordMatch)
@@ -383,7 +390,7 @@ public class SecurityService : ISecurityService
 
         if (string.IsNullOrEmpty(cookieSerialSecret))
         {
-            return new DeviceStatusResultDto { Paired = true, SerialNumber = tablet.SerialNumber, SerialSecret = tablet.SerialSecret };
+            return new DeviceStatusResultDto { Paired = true, SerialNumber = tablet.SerialNumber, SerialSecret = null };
         }
 
         if (tablet.SerialSecret == cookieSerialSecret)
@@ -413,7 +420,8 @@ public class SecurityService : ISecurityService
             return new PairDeviceResultDto { Success = false, Message = "این شناسه غیرفعال شده است." };
         }
 
-        tablet.SerialSecret = GenerateSerialSecret();
+        // The secret is issued once, to the device's next status call, which finds none stored.
+        tablet.SerialSecret = null;
         tablet.UserId = userId;
         await _context.SaveChangesAsync(cancellationToken);
         return new PairDeviceResultDto { Success = true, Message = "با موفقیت ثبت شد." };
