@@ -7,17 +7,19 @@ here="$(cd "$(dirname "$0")" && pwd)"
 db=wintap
 port="${SQLSERVER_STANDIN_PORT:-14330}"
 as_postgres() { if [ "$(id -u)" = 0 ]; then runuser -u postgres -- "$@"; else sudo -u postgres "$@"; fi; }
+sudo_cmd=""; [ "$(id -u)" = 0 ] || sudo_cmd=sudo
 
-if ! command -v pg_lsclusters >/dev/null; then
-    sudo_cmd=""; [ "$(id -u)" = 0 ] || sudo_cmd=sudo
+if ! compgen -G "/usr/lib/postgresql/*/bin/postgres" >/dev/null; then
     $sudo_cmd apt-get update -q && DEBIAN_FRONTEND=noninteractive $sudo_cmd apt-get install -y -q postgresql
 fi
 if [ -z "$(pg_lsclusters -h)" ]; then
     as_postgres pg_createcluster "$(ls /usr/lib/postgresql | sort -n | tail -1)" main
 fi
 read -r version cluster _ <<<"$(pg_lsclusters -h | head -1)"
-as_postgres pg_ctlcluster "$version" "$cluster" start &>/dev/null || true
-until as_postgres pg_isready -q; do sleep 0.5; done
+# As root, so that the socket folder under /run is made again after a reboot.
+$sudo_cmd pg_ctlcluster "$version" "$cluster" start &>/dev/null || true
+for _ in $(seq 120); do as_postgres pg_isready -q && break; sleep 0.5; done
+as_postgres pg_isready -q || { echo "PostgreSQL $version/$cluster did not start" >&2; exit 1; }
 
 export PGOPTIONS='-c client_min_messages=warning'
 as_postgres psql -q -v ON_ERROR_STOP=1 <<SQL
