@@ -203,13 +203,13 @@ public class ReceiptVoucherService : IReceiptVoucherService
       // the parts actually used.
       var sandoghId = await GetDefaultSettingListIdAsync("THesabGhabzDaryaftSandogh", currentUserId);
       var daftarCheckId = await GetDefaultSettingListIdAsync("THesabGhabzDaryaftDaftarCheck", currentUserId);
-      var tafsifId = await GetDefaultSettingListIdAsync("THesabTakhfifGhabz", currentUserId);
+      var takhfifId = await GetDefaultSettingListIdAsync("THesabTakhfifGhabz", currentUserId);
 
       return new DefaultAccountsStatusDto
       {
         HasSandogh = sandoghId.HasValue,
         HasDaftarCheck = daftarCheckId.HasValue,
-        HasTakhfif = tafsifId.HasValue
+        HasTakhfif = takhfifId.HasValue
       };
     }
     catch (SqlException ex)
@@ -340,11 +340,11 @@ public class ReceiptVoucherService : IReceiptVoucherService
         }
       }
 
-      int? tafsifId = null;
+      int? takhfifId = null;
       if (request.DiscountAmount > 0)
       {
-        tafsifId = await GetDefaultSettingListIdAsync("THesabTakhfifGhabz", currentUserId);
-        if (tafsifId is null)
+        takhfifId = await GetDefaultSettingListIdAsync("THesabTakhfifGhabz", currentUserId);
+        if (takhfifId is null)
         {
           await transaction.RollbackAsync();
           return OperationResult<ReceiptVoucherSubmitResultDto>.Fail(400,
@@ -371,7 +371,7 @@ public class ReceiptVoucherService : IReceiptVoucherService
         CreateTime = createTimeJalali,
         SubsystemID = SUBSYSTEM_ID,
         Takhfif = request.DiscountAmount,
-        THesabTakhfif = tafsifId,
+        THesabTakhfif = takhfifId,
         RTime = request.ReceiptTime
       };
       // This save must run before any detail rows are built, because they all carry the generated
@@ -440,7 +440,7 @@ public class ReceiptVoucherService : IReceiptVoucherService
       var doc = new AccDocument
       {
         State = "F",
-        Description = ghabz.GhabzType == 1
+        Description = ghabz.GhabzType == GHABZ_TYPE_RECEIPT
             ? $"قبض دریافت شماره {ghabz.GhabzNumber} {(!string.IsNullOrEmpty(ghabz.Description) ? $"({ghabz.Description})" : "")}".Trim()
             : $"قبض پرداخت شماره {ghabz.GhabzNumber} {(!string.IsNullOrEmpty(ghabz.Description) ? $"({ghabz.Description})" : "")}".Trim(),
         DocumentType = 1,
@@ -478,7 +478,7 @@ public class ReceiptVoucherService : IReceiptVoucherService
         Description = doc.Description,
         Price = totalAmount,
         SubSystemId = ghabz.SubsystemID,
-        SignBestan = ghabz.GhabzType == 1 // دریافت → طرف‌حساب بستانکار. پرداخت → بدهکار
+        SignBestan = ghabz.GhabzType == GHABZ_TYPE_RECEIPT // دریافت → طرف‌حساب بستانکار. پرداخت → بدهکار
       };
       _context.AccDocumentDetails.Add(mainDetail);
       await _context.SaveChangesAsync();
@@ -500,12 +500,12 @@ public class ReceiptVoucherService : IReceiptVoucherService
         {
           AccDocumentID = doc.ID,
           HesabID = ghabz.THesabSandoghID,
-          Description = ghabz.GhabzType == 1
+          Description = ghabz.GhabzType == GHABZ_TYPE_RECEIPT
                   ? $"قبض دریافت شماره {ghabz.GhabzNumber} از {payerName}".Trim()
                   : $"قبض پرداخت شماره {ghabz.GhabzNumber} به {payerName}".Trim(),
           Price = ghabz.Naghdi,
           SubSystemId = ghabz.SubsystemID,
-          SignBestan = ghabz.GhabzType != 1
+          SignBestan = ghabz.GhabzType != GHABZ_TYPE_RECEIPT
         };
         _context.AccDocumentDetails.Add(cashDetail);
         await _context.SaveChangesAsync();
@@ -525,12 +525,12 @@ public class ReceiptVoucherService : IReceiptVoucherService
         {
           AccDocumentID = doc.ID,
           HesabID = ghabz.THesabTakhfif,
-          Description = ghabz.GhabzType == 1
+          Description = ghabz.GhabzType == GHABZ_TYPE_RECEIPT
                   ? $"تخفیف قبض دریافت شماره {ghabz.GhabzNumber} {(!string.IsNullOrEmpty(ghabz.Description) ? $"({ghabz.Description})" : "")}".Trim()
                   : $"تخفیف قبض پرداخت شماره {ghabz.GhabzNumber} {(!string.IsNullOrEmpty(ghabz.Description) ? $"({ghabz.Description})" : "")}".Trim(),
           Price = ghabz.Takhfif,
           SubSystemId = ghabz.SubsystemID,
-          SignBestan = ghabz.GhabzType == 1
+          SignBestan = ghabz.GhabzType == GHABZ_TYPE_RECEIPT
         };
         _context.AccDocumentDetails.Add(discountDetail);
         await _context.SaveChangesAsync();
@@ -552,12 +552,12 @@ public class ReceiptVoucherService : IReceiptVoucherService
           {
             AccDocumentID = doc.ID,
             HesabID = ghabz.THesabDaftarCheckID,
-            Description = ghabz.GhabzType == 1
+            Description = ghabz.GhabzType == GHABZ_TYPE_RECEIPT
                   ? $"چک شماره {check.CheckNumber} تاریخ {check.CheckDate} بانک {check.BankName} از حساب {payerName}"
                   : $"چک شماره {check.CheckNumber} تاریخ {check.CheckDate}  به حساب {payerName}",
             Price = check.Amount,
             SubSystemId = ghabz.SubsystemID,
-            SignBestan = ghabz.GhabzType != 1
+            SignBestan = ghabz.GhabzType != GHABZ_TYPE_RECEIPT
           };
           _context.AccDocumentDetails.Add(detail);
           await _context.SaveChangesAsync();
@@ -583,12 +583,12 @@ public class ReceiptVoucherService : IReceiptVoucherService
           {
             AccDocumentID = doc.ID,
             HesabID = pos.LiquidityControlId,
-            Description = ghabz.GhabzType == 1
+            Description = ghabz.GhabzType == GHABZ_TYPE_RECEIPT
                   ? $"دریافت از {payerName} {(pos.TrackingNumber != "" ? $"({pos.TrackingNumber})" : "")} توسط دستگاه پوز"
                   : $"پرداخت به {payerName} {(pos.TrackingNumber != "" ? $"({pos.TrackingNumber})" : "")} توسط دستگاه پوز",
             Price = pos.Amount,
             SubSystemId = ghabz.SubsystemID,
-            SignBestan = ghabz.GhabzType != 1
+            SignBestan = ghabz.GhabzType != GHABZ_TYPE_RECEIPT
           };
           _context.AccDocumentDetails.Add(detail);
           await _context.SaveChangesAsync();
