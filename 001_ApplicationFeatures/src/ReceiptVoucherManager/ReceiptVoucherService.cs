@@ -169,7 +169,7 @@ public class ReceiptVoucherService : IReceiptVoucherService
   {
     try
     {
-      var receiptNumbers = await _context.Set<Domain.Entities.Ghabz>()
+      var receiptNumbers = await _context.Set<Ghabz>()
           .Select(g => g.GhabzNumber)
           .AsNoTracking()
           .ToListAsync();
@@ -291,8 +291,8 @@ public class ReceiptVoucherService : IReceiptVoucherService
 
     // ثبت همه چیز در یک تراکنش تا دیتابیس هرگز در حالت ناقص نماند.
     var now = DateTime.Now;
-    var gDateJalali = Application.Common.Helpers.PersianDateHelper.ToJalaliDateString(now);
-    var createTimeJalali = Application.Common.Helpers.PersianDateHelper.ToJalaliDateTimeString(now);
+    var gDateJalali = PersianDateHelper.ToJalaliDateString(now);
+    var createTimeJalali = PersianDateHelper.ToJalaliDateTimeString(now);
 
     // Every SaveChangesAsync below runs inside this transaction. The repeated saves exist to
     // obtain generated IDs, such as ghabz.ID, detail.ID and mainDetail.ID, that later rows
@@ -389,7 +389,7 @@ public class ReceiptVoucherService : IReceiptVoucherService
           var detail = new GhabzDetail
           {
             GhabzID = ghabz.ID,
-            RCheque = (await _context.Set<Domain.Entities.GhabzDetail>()
+            RCheque = (await _context.Set<GhabzDetail>()
                 .Where(d => d.Row != null)
                 .MaxAsync(d => (int?)d.Row)) + 1,
             ChequeNumber = row.CheckNumber,
@@ -451,10 +451,10 @@ public class ReceiptVoucherService : IReceiptVoucherService
       };
 
       // Both document counters take the current maximum plus one; an empty table counts as 0.
-      var rNumber = await _context.Set<AccDocument>().MaxAsync(d => (int?)Convert.ToInt32(d.RNumber)) ?? 0;
+      var rNumber = await _context.Set<AccDocument>().MaxAsync(d => (int?)d.RNumber) ?? 0;
       doc.RNumber = rNumber + 1;
 
-      var rNumberFinal = await _context.Set<AccDocument>().MaxAsync(d => (int?)Convert.ToInt32(d.RNumberFinal)) ?? 0;
+      var rNumberFinal = await _context.Set<AccDocument>().MaxAsync(d => (int?)d.RNumberFinal) ?? 0;
       doc.RNumberFinal = rNumberFinal + 1;
 
       doc.RDate = request.ReceiptDate;
@@ -603,8 +603,8 @@ public class ReceiptVoucherService : IReceiptVoucherService
       }
 
       // ۸) بررسی یکپارچگی حسابداری
-      if (Convert.ToInt32(_context.FromSql<Domain.Entities.Single.SingleEntity>(
-              "dbo.[_CheckGhabzDocumentBYID] @GhabzId = {0}", ghabz.ID).AsEnumerable().Single().val) > 0)
+      if (_context.FromSql<Domain.Entities.Single.SingleEntity>(
+              "dbo.[_CheckGhabzDocumentBYID] @GhabzId = {0}", ghabz.ID).AsEnumerable().Single().val > 0)
       {
         await transaction.RollbackAsync();
         return OperationResult<ReceiptVoucherSubmitResultDto>.Fail(400,
