@@ -15,8 +15,6 @@ using Infrastructure.SecurityManager.NavigationMenu;
 using Infrastructure.SecurityManager.Tokens;
 using System.Security.Claims;
 
-using Microsoft.AspNetCore.Http;
-
 using Application.Common.Models;
 using System.Linq;
 namespace Application.Features.SecurityManager;
@@ -25,28 +23,28 @@ public class SecurityService : ISecurityService
 {
     private readonly ITokenService _tokenService;
     private readonly DataContext _context;
-    private readonly Infrastructure.SecurityManager.AspNetIdentity.IdentitySettings _identitySettings;
+    private readonly IdentitySettings _identitySettings;
     private readonly IEmailService _emailService;
     private readonly IHttpContextAccessor _httpContextAccessor;
     private readonly RoleManager<IdentityRole> _roleManager;
     private readonly IConfiguration _configuration;
-    private readonly Infrastructure.SecurityManager.AspNetIdentity.IRsaKeyService _rsaKeyService;
-    private readonly Infrastructure.SecurityManager.AspNetIdentity.IPasswordHasher _passwordHasher;
-    private readonly Microsoft.Extensions.Caching.Memory.IMemoryCache _cache;
+    private readonly IRsaKeyService _rsaKeyService;
+    private readonly IPasswordHasher _passwordHasher;
+    private readonly IMemoryCache _cache;
 
     public SecurityService(
         UserManager<ApplicationUser> userManager,
         SignInManager<ApplicationUser> signInManager,
         ITokenService tokenService,
         DataContext context,
-        IOptions<Infrastructure.SecurityManager.AspNetIdentity.IdentitySettings> identitySettings,
+        IOptions<IdentitySettings> identitySettings,
         IEmailService emailService,
         IHttpContextAccessor httpContextAccessor,
         RoleManager<IdentityRole> roleManager, 
         IConfiguration configuration,
-        Infrastructure.SecurityManager.AspNetIdentity.IRsaKeyService rsaKeyService,
-        Infrastructure.SecurityManager.AspNetIdentity.IPasswordHasher passwordHasher,
-        Microsoft.Extensions.Caching.Memory.IMemoryCache cache)
+        IRsaKeyService rsaKeyService,
+        IPasswordHasher passwordHasher,
+        IMemoryCache cache)
     {     
         _tokenService = tokenService;
         _context = context;
@@ -62,7 +60,7 @@ public class SecurityService : ISecurityService
 
     public async Task<LoginResultDto> LoginAsync(string userName, string password, CancellationToken cancellationToken = default)
     {
-        var id = Convert.ToInt32(Infrastructure.SecurityManager.AspNetIdentity.Security.DecryptString(userName));
+        var id = Convert.ToInt32(Security.DecryptString(userName));
         string plainPassword;
         try
         {
@@ -82,7 +80,7 @@ public class SecurityService : ISecurityService
         if (!data.Active)
             throw new Exception("User is blocked.");
 
-        var storedHash = data.Password?.ToString() ?? "";
+        var storedHash = data.Password ?? "";
         bool passwordMatch;
         if (_passwordHasher.IsBCryptHash(storedHash))
         {
