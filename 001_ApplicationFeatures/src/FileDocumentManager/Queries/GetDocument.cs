@@ -28,9 +28,9 @@ public class GetDocumentValidator : AbstractValidator<GetDocumentRequest>
 }
 public class GetDocumentHandler : IRequestHandler<GetDocumentRequest, GetDocumentResult>
 {
-    private readonly Common.Services.FileDocumentManager.IFileDocumentService _documentService;
+    private readonly IFileDocumentService _documentService;
 
-    public GetDocumentHandler(Common.Services.FileDocumentManager.IFileDocumentService documentService)
+    public GetDocumentHandler(IFileDocumentService documentService)
     {
         _documentService = documentService;
     }

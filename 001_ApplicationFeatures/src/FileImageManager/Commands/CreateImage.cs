@@ -1,4 +1,4 @@
-using Application.Common.Services.FileDocumentManager;
+using Application.Common.Services.FileImageManager;
 using FluentValidation;
 using MediatR;
 using System;
@@ -40,9 +40,9 @@ public class CreateImageValidator : AbstractValidator<CreateImageRequest>
 }
 public class CreateImageHandler : IRequestHandler<CreateImageRequest, CreateImageResult>
 {
-    private readonly Common.Services.FileImageManager.IFileImageService _uploadImage;
+    private readonly IFileImageService _uploadImage;
 
-    public CreateImageHandler(Common.Services.FileImageManager.IFileImageService uploadImage)
+    public CreateImageHandler(IFileImageService uploadImage)
     {
         _uploadImage = uploadImage;
     }

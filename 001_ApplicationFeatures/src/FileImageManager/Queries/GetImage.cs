@@ -1,4 +1,4 @@
-using Application.Common.Services.FileDocumentManager;
+using Application.Common.Services.FileImageManager;
 using FluentValidation;
 using MediatR;
 using System;
@@ -28,9 +28,9 @@ public class GetImageValidator : AbstractValidator<GetImageRequest>
 }
 public class GetImageHandler : IRequestHandler<GetImageRequest, GetImageResult>
 {
-    private readonly Common.Services.FileImageManager.IFileImageService _imageService;
+    private readonly IFileImageService _imageService;
 
-    public GetImageHandler(Common.Services.FileImageManager.IFileImageService imageService)
+    public GetImageHandler(IFileImageService imageService)
     {
         _imageService = imageService;
     }
