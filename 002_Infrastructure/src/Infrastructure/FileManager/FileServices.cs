@@ -25,15 +25,15 @@ namespace Infrastructure.FileManager
             _folder = Path.GetFullPath(configuration[$"FileStorage:{kind}Folder"] ?? Path.Combine("App_Data", kind));
         }
 
-        public async Task<string> UploadAsync(string originalFileName, string docExtension, byte[] fileData, long? size,
+        public async Task<string> UploadAsync(string originalFileName, string extension, byte[] fileData, long? size,
             string description = "", string createdById = "", CancellationToken cancellationToken = default)
         {
-            var fileName = Guid.NewGuid().ToString("N") + "." + docExtension.TrimStart('.');
+            var fileName = Guid.NewGuid().ToString("N") + "." + extension.TrimStart('.');
             Directory.CreateDirectory(_folder);
             await File.WriteAllBytesAsync(Path.Combine(_folder, fileName), fileData, cancellationToken);
             _context.Add(new TRow
             {
-                FileName = fileName, OriginalFileName = originalFileName, Extension = docExtension,
+                FileName = fileName, OriginalFileName = originalFileName, Extension = extension,
                 Size = size, Description = description, CreatedById = createdById
             });
             await _context.SaveChangesAsync(cancellationToken);

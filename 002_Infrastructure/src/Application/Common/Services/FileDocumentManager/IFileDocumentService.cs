@@ -11,7 +11,7 @@ namespace Application.Common.Services.FileDocumentManager
         /// </summary>
         Task<string> UploadAsync(
             string originalFileName,
-            string docExtension,
+            string extension,
             byte[] fileData,
             long? size,
             string description = "",

@@ -9,7 +9,7 @@ namespace Application.Common.Services.FileImageManager
         /// Same shape as the document upload contract; returns a string for the stored image.
         /// </summary>
         Task<string> UploadAsync(
-            string originalFileName, string docExtension,
+            string originalFileName, string extension,
             byte[] fileData, long? size,
             string description = "", string createdById = "",
             CancellationToken cancellationToken = default);
