@@ -20,20 +20,20 @@ namespace Infrastructure.DataAccessManager.EFCore.Contexts
             return base.Set<T>();
         }
         /// <summary>
-        /// Placeholders such as {0} become DbParameters. Text joined into s is sent to the server
+        /// Placeholders such as {0} become DbParameters. Text joined into sql is sent to the server
         /// as it stands.
         /// </summary>
-        public IQueryable<T> FromSql<T>(string s, params object[] parameters) where T : class
+        public IQueryable<T> FromSql<T>(string sql, params object[] parameters) where T : class
         {
-            return base.Set<T>().FromSqlRaw(s, parameters);
+            return base.Set<T>().FromSqlRaw(sql, parameters);
 
         }
         /// <summary>
         /// Returns the number of rows the server reports as affected.
         /// </summary>
-        public int ExecuteSql(string s, params object[] parameters)
+        public int ExecuteSql(string sql, params object[] parameters)
         {
-            return this.Database.ExecuteSqlRaw(s, parameters);
+            return this.Database.ExecuteSqlRaw(sql, parameters);
         }
 
         /// <summary>
