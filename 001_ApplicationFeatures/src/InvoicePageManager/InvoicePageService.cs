@@ -23,7 +23,7 @@ public class InvoicePageService : IInvoicePageService
     {
         return await _context.GroupKalas
             .Where(g => _context.SettingListViews
-                .Any(s => s.KSetProperties == "GroupListFast" && s.ListId == (long)g.ID))
+                .Any(s => s.KSetProperties == "GroupListFast" && s.ListId == g.ID))
             .OrderBy(g => g.ID)
             .Select(g => new CategoryListItemDto
             {

@@ -21,7 +21,7 @@ public class KalaInventoryService : IKalaInventoryService
         return await _context.GroupKalas
             .AsNoTracking()
             .Where(g => _context.SettingListViews
-                .Any(s => s.KSetProperties == "GroupListFast" && s.ListId == (long)g.ID))
+                .Any(s => s.KSetProperties == "GroupListFast" && s.ListId == g.ID))
             .OrderBy(g => g.ID)
             .Select(g => new KalaInventoryCategoryDto
             {

@@ -68,7 +68,7 @@ public class OrdersListPageService : IOrdersListPageService
             {
                 f.Id,
                 f.Number,
-                Date = f.Date,
+                f.Date,
                 f.TotalFactor,
                 CustomerName = !string.IsNullOrEmpty(f.CustomerTitle)
                     ? f.CustomerTitle
@@ -104,10 +104,10 @@ public class OrdersListPageService : IOrdersListPageService
             {
                 s.ID,
                 s.ReceiptNumber,
-                RDate = s.RDate,
+                s.RDate,
                 CustomerName = !string.IsNullOrEmpty(s.TPeopleTitle) ? s.TPeopleTitle : s.HesabFullName,
                 ItemsCount = _context.StoreReceiptDetails
-                    .Where(d => d.StoreReceiptID == (int?)s.ID)
+                    .Where(d => d.StoreReceiptID == s.ID)
                     .Sum(d => (decimal?)d.Value) ?? 0
             })
             .Take(500)
