@@ -6,10 +6,9 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.Data.SqlClient;
 using System.Data;
 using System.Data.Common;
+using System.Text.RegularExpressions;
 
 namespace Application.Features.LedgerManager;
-
-using System.Text.RegularExpressions;
 
 /// <summary>
 /// کوئری دفتر حساب تفصیلی: HesabView و SP _Select_rizHesab2
@@ -71,7 +70,7 @@ public class LedgerService : ILedgerService
                 userCmd.Parameters.Add("@UserId", SqlDbType.Int).Value = currentUserId;
                 var raw = await userCmd.ExecuteScalarAsync();
                 // A missing user and a null UserGroupID both end in an empty list.
-                userGroupId = raw != null && raw != DBNull.Value ? Convert.ToInt32(raw) : (int?)null;
+                userGroupId = raw != null && raw != DBNull.Value ? Convert.ToInt32(raw) : null;
             }
 
             if (userGroupId == null)
@@ -169,8 +168,7 @@ public class LedgerService : ILedgerService
             cmd.Parameters.AddWithValue("@FinancialYearList", financialYearList);
             cmd.Parameters.AddWithValue("@HesabId", accountId);
             // @res has to be declared for the procedure call, but its value is never read here.
-            var outRes = new SqlParameter("@res", SqlDbType.Int) { Direction = ParameterDirection.Output };
-            cmd.Parameters.Add(outRes);
+            cmd.Parameters.Add(new SqlParameter("@res", SqlDbType.Int) { Direction = ParameterDirection.Output });
 
             using var reader = await cmd.ExecuteReaderAsync();
             while (await reader.ReadAsync())
